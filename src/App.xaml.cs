@@ -1,0 +1,19 @@
+using System;
+using System.Windows;
+using Microsoft.Phone.Controls;
+
+namespace TheClicker
+{
+    public partial class App : Application
+    {
+        public static PhoneApplicationFrame RootFrame { get; private set; }
+
+        // Constructor
+        public App()
+        {
+            RootFrame = new PhoneApplicationFrame();
+            RootVisual = RootFrame;
+            RootFrame.Navigate(new Uri("/MainPage.xaml", UriKind.Relative));
+        }
+    }
+}
