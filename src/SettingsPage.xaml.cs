@@ -177,6 +177,8 @@ namespace TheClicker
                                             settings["coins"] = data[3];
                                             settings["time"] = data[4];
                                             settings["UpgradesKey"] = data[5] + "," + data[6] + "," + data[7];
+                                            settings.Save();
+                                            MainPage.Current.LoadData();
 
                                             MessageBox.Show(AppResources.ImportSuccess, "TheClicker", MessageBoxButton.OK);
                                         }
