@@ -4,7 +4,7 @@ using Microsoft.Phone.Controls;
 
 namespace TheClicker
 {
-    public partial class App : Application
+    public class App : Application
     {
         public static PhoneApplicationFrame RootFrame { get; private set; }
 

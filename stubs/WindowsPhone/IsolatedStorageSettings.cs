@@ -1,7 +1,6 @@
 // Stand-in for the phone's isolated storage settings: the app's settings, kept as JSON in the file
 // ApplicationSettings.json in the folder that the environment variable ISOLATED_STORAGE names, else
 // in the folder of the program that runs the app. Save writes the file; the next run reads it back.
-using System;
 using System.Collections.Generic;
 using Newtonsoft.Json;
 

@@ -8,23 +8,13 @@ namespace TheClicker.Tests
         [Fact]
         public void WhatIsSavedComesBackOnTheNextStart()
         {
-            Game.score = 42;
-            Game.clicks = 7;
-            Game.coinsCollected = 3;
-            Game.timePlayed = 90;
-            Game.name = "Ann";
-            Game.upgrades = new long[] { 2, 1, 4 };
+            SetProgress();
             Game.SaveData();
 
             Start();
 
-            Assert.Equal(42, Game.score);
-            Assert.Equal(7, Game.clicks);
-            Assert.Equal(3, Game.coinsCollected);
-            Assert.Equal(90, Game.timePlayed);
-            Assert.Equal("Ann", Game.name);
-            Assert.Equal(new long[] { 2, 1, 4 }, Game.upgrades);
-            Assert.Equal(AppResources.Score + 42, Text("ScoreLabel"));
+            AssertProgress(50, 9, 4, 8, "Ann", 3, 2, 1);
+            Assert.Equal(AppResources.Score + 50, Text("ScoreLabel"));
         }
 
         [Fact]

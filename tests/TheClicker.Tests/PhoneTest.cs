@@ -48,6 +48,27 @@ namespace TheClicker.Tests
             return ((TextBlock)Page.FindName(name)).Text;
         }
 
+        // Score 50, clicks 9, coins collected 4, time 8, name Ann, upgrades 3, 2, 1; not saved.
+        protected static void SetProgress()
+        {
+            Game.score = 50;
+            Game.clicks = 9;
+            Game.coinsCollected = 4;
+            Game.timePlayed = 8;
+            Game.name = "Ann";
+            Game.upgrades = new long[] { 3, 2, 1 };
+        }
+
+        protected static void AssertProgress(long score, long clicks, long coinsCollected, long timePlayed, string name, params long[] upgrades)
+        {
+            Assert.Equal(score, Game.score);
+            Assert.Equal(clicks, Game.clicks);
+            Assert.Equal(coinsCollected, Game.coinsCollected);
+            Assert.Equal(timePlayed, Game.timePlayed);
+            Assert.Equal(name, Game.name);
+            Assert.Equal(upgrades, Game.upgrades);
+        }
+
         public void Dispose()
         {
             Directory.Delete(Store, true);

@@ -13,26 +13,11 @@ namespace TheClicker.Tests
     {
         public SettingsPageTests()
         {
-            Game.score = 50;
-            Game.clicks = 9;
-            Game.coinsCollected = 4;
-            Game.timePlayed = 8;
-            Game.name = "Ann";
-            Game.upgrades = new long[] { 3, 2, 1 };
+            SetProgress();
             Tap("SettingsButton");
         }
 
-        private static void AssertProgress(long score, long clicks, long coinsCollected, long timePlayed, string name, params long[] upgrades)
-        {
-            Assert.Equal(score, Game.score);
-            Assert.Equal(clicks, Game.clicks);
-            Assert.Equal(coinsCollected, Game.coinsCollected);
-            Assert.Equal(timePlayed, Game.timePlayed);
-            Assert.Equal(name, Game.name);
-            Assert.Equal(upgrades, Game.upgrades);
-        }
-
-        private void Type(string name, string text)
+        private static void Type(string name, string text)
         {
             ((TextBox)Page.FindName(name)).Text = text;
         }
