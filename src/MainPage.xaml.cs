@@ -79,8 +79,8 @@ namespace TheClicker
             settings.Save();
         }
 
-        // A missing key keeps its new-game value. The .ocs import stores the numbers as text and
-        // the .save import only two upgrade levels, so both are read here as well.
+        // A missing key keeps its new-game value. The .save import stores only two upgrade levels,
+        // so fewer are read here as well.
         public void LoadData()
         {
             IsolatedStorageSettings settings = IsolatedStorageSettings.ApplicationSettings;

@@ -91,7 +91,7 @@ namespace TheClicker
                 if (args != null)
                 {
                     view.Activated -= viewActivatedImport;
-                    StorageFile file = args.Files[0];
+                    StorageFile file = args.Files.FirstOrDefault();
                     if (file != null)
                     {
                         // The format is chosen by file extension alone, and each extension has its
@@ -172,11 +172,11 @@ namespace TheClicker
                                         {
                                             IsolatedStorageSettings settings = IsolatedStorageSettings.ApplicationSettings;
                                             settings["name"] = data[0];
-                                            settings["ScoreKey"] = data[1];
-                                            settings["clicks"] = data[2];
-                                            settings["coins"] = data[3];
-                                            settings["time"] = data[4];
-                                            settings["UpgradesKey"] = data[5] + "," + data[6] + "," + data[7];
+                                            settings["ScoreKey"] = long.Parse(data[1]);
+                                            settings["clicks"] = long.Parse(data[2]);
+                                            settings["coins"] = long.Parse(data[3]);
+                                            settings["time"] = long.Parse(data[4]);
+                                            settings["UpgradesKey"] = long.Parse(data[5]) + "," + long.Parse(data[6]) + "," + long.Parse(data[7]);
                                             settings.Save();
                                             MainPage.Current.LoadData();
 
@@ -230,11 +230,11 @@ namespace TheClicker
                                             settings["clicks"] = 0L;
                                             settings["coins"] = 0L;
                                             settings["time"] = 0L;
-                                            if (data[0] == "0")
+                                            if (data[1] == "0")
                                             {
-                                                data[0] = "1";
+                                                data[1] = "1";
                                             }
-                                            settings["UpgradesKey"] = data[1] + "," + data[2];
+                                            settings["UpgradesKey"] = long.Parse(data[1]) + "," + long.Parse(data[2]);
                                             // The settings are persisted before LoadData, so the
                                             // in-memory game state is reloaded from the values
                                             // just written.
@@ -261,8 +261,9 @@ namespace TheClicker
                     }
                 }
             }
-            catch (Exception)
+            catch (Exception err)
             {
+                MessageBox.Show(err.Message);
             }
         }
 
@@ -277,7 +278,7 @@ namespace TheClicker
                 {
                     view.Activated -= viewActivated;
                     StorageFile file = args.File;
-                    if (file.FileType == ".json")
+                    if (file?.FileType == ".json")
                     {
                         // This has the same layout as the import check, so any change to the field
                         // order or separators here must be made in all four places, or exported
@@ -312,7 +313,7 @@ namespace TheClicker
                             MessageBox.Show(AppResources.ExportSuccess, "TheClicker", MessageBoxButton.OK);
                         }
                     }
-                    else if (file.FileType == ".save")
+                    else if (file?.FileType == ".save")
                     {
 
                         // The .save format carries only the score and the first two upgrades.
@@ -350,8 +351,9 @@ namespace TheClicker
                     }
                 }
             }
-            catch (Exception)
+            catch (Exception err)
             {
+                MessageBox.Show(err.Message);
             }
         }
 

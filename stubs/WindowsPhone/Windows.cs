@@ -55,8 +55,8 @@ namespace Windows.Storage.Pickers
         public void PickSaveFileAndContinue()
         {
             Phone.Out.WriteLine("[save picker] " + SuggestedFileName + "; " + string.Join("; ", FileTypeChoices.Keys));
-            var file = new StorageFile(Phone.Ask("path of the file to save:"));
-            Phone.ContinueWith(new FileSavePickerContinuationEventArgs { File = file });
+            var path = Phone.Ask("path of the file to save (empty to cancel):");
+            Phone.ContinueWith(new FileSavePickerContinuationEventArgs { File = path == "" ? null : new StorageFile(path) });
         }
     }
 
@@ -69,8 +69,8 @@ namespace Windows.Storage.Pickers
         public void PickSingleFileAndContinue()
         {
             Phone.Out.WriteLine("[open picker] " + string.Join(" ", FileTypeFilter));
-            var file = new StorageFile(Phone.Ask("path of the file to open:"));
-            Phone.ContinueWith(new FileOpenPickerContinuationEventArgs { Files = new[] { file } });
+            var path = Phone.Ask("path of the file to open (empty to cancel):");
+            Phone.ContinueWith(new FileOpenPickerContinuationEventArgs { Files = path == "" ? new StorageFile[0] : new[] { new StorageFile(path) } });
         }
     }
 }

@@ -75,17 +75,28 @@ namespace TheClicker.Tests
         }
 
         [Fact]
-        public void OcsFileImports()
+        public void OcsFileImportsAndOneWithoutNumbersChangesNothing()
         {
             string path = Path.Combine(Store, "game.ocs");
-            byte[] data = Encoding.UTF8.GetBytes("Cat,120,30,5,600,4,1,2");
-            File.WriteAllBytes(path, Encoding.UTF8.GetBytes("% OCS1").Concat(MD5.HashData(data)).Concat(data).ToArray());
+            WriteOcs(path, "Cat,120,30,5,600,4,1,2");
 
             Tap("ImportButton", path);
 
             AssertProgress(120, 30, 5, 600, "Cat", 4, 1, 2);
             Start();
             AssertProgress(120, 30, 5, 600, "Cat", 4, 1, 2);
+
+            WriteOcs(path, "Cat,many,30,5,600,4,1,2");
+            Tap("SettingsButton");
+            Tap("ImportButton", path);
+            Start();
+            AssertProgress(120, 30, 5, 600, "Cat", 4, 1, 2);
+        }
+
+        private static void WriteOcs(string path, string text)
+        {
+            byte[] data = Encoding.UTF8.GetBytes(text);
+            File.WriteAllBytes(path, Encoding.UTF8.GetBytes("% OCS1").Concat(MD5.HashData(data)).Concat(data).ToArray());
         }
 
         [Fact]
