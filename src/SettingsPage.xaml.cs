@@ -160,10 +160,7 @@ namespace TheClicker
                                 {
                                     if (VerifyChecksum(dataWithoutChecksum, checksum))
                                     {
-                                        string aa = Encoding.UTF8.GetString(dataWithoutChecksum, 0, dataWithoutChecksum.Length);
-
-
-                                        string[] data = aa.Split(',');
+                                        string[] data = Encoding.UTF8.GetString(dataWithoutChecksum, 0, dataWithoutChecksum.Length).Split(',');
 
                                         // There are eight fields: name, score, clicks, coins, time
                                         // and three upgrade values. The upgrades are stored back
@@ -212,10 +209,7 @@ namespace TheClicker
                                 {
                                     if (VerifySha1Checksum(dataWithoutChecksum, checksum))
                                     {
-                                        string aa = Encoding.UTF8.GetString(dataWithoutChecksum, 0, dataWithoutChecksum.Length);
-
-
-                                        string[] data = aa.Split(',');
+                                        string[] data = Encoding.UTF8.GetString(dataWithoutChecksum, 0, dataWithoutChecksum.Length).Split(',');
 
                                         // There are three fields: the score and the first two
                                         // upgrade values. Fields absent from this format are reset
@@ -319,9 +313,8 @@ namespace TheClicker
                         // The .save format carries only the score and the first two upgrades.
                         // Name, clicks, coins and time are not exported and come back as defaults
                         // on import.
-                        string ddata = MainPage.Current.score + "," + MainPage.Current.upgrades[0] + "," +
-                                       MainPage.Current.upgrades[1];
-                        var data = Encoding.UTF8.GetBytes(ddata);
+                        var data = Encoding.UTF8.GetBytes(MainPage.Current.score + "," + MainPage.Current.upgrades[0] + "," +
+                                                          MainPage.Current.upgrades[1]);
                         var header = Encoding.UTF8.GetBytes("% MSF2");
                         using (MemoryStream mem = new MemoryStream())
                         {
