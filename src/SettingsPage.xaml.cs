@@ -81,13 +81,13 @@ namespace TheClicker
             }
         }
 
-        async private void viewActivatedImport(CoreApplicationView sender, IActivatedEventArgs args1)
+        async private void viewActivatedImport(CoreApplicationView sender, IActivatedEventArgs activatedArgs)
         {
             try
             {
                 // Activated also fires for other kinds of activation, so the cast filters for the
                 // open-picker continuation. Other activations leave the handler subscribed.
-                var args = args1 as FileOpenPickerContinuationEventArgs;
+                var args = activatedArgs as FileOpenPickerContinuationEventArgs;
                 if (args != null)
                 {
                     view.Activated -= viewActivatedImport;
@@ -261,13 +261,13 @@ namespace TheClicker
             }
         }
 
-        async private void viewActivated(CoreApplicationView sender, IActivatedEventArgs args1)
+        async private void viewActivated(CoreApplicationView sender, IActivatedEventArgs activatedArgs)
         {
             try
             {
                 // Only a save-picker continuation is handled, and it detaches the handler before
                 // any await.
-                var args = args1 as FileSavePickerContinuationEventArgs;
+                var args = activatedArgs as FileSavePickerContinuationEventArgs;
                 if (args != null)
                 {
                     view.Activated -= viewActivated;
